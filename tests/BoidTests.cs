@@ -5,23 +5,18 @@ using Xunit;
 public class BoidTests
 {
 	BoidManager manager;
-	GameObject prefab;
 
 	public BoidTests()
 	{
-		TestScene.Load(() =>
-		{
-			manager = new GameObject("BoidManager").AddComponent<BoidManager>();
-			prefab = TestScene.Prefab("Bunny", typeof(MeshFilter), typeof(BoidBehaviour));
-			prefab.GetComponent<MeshFilter>().mesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one) };
-		});
+		Game.Load("Level");
+		manager = BoidManager._this;
 	}
 
 	[Fact]
 	public void CreateBoidHoldsTheInstantiatedPrefabAndItsBehavioursPointAtTheBoid()
 	{
 		BoidFlock flock = manager.CreateFlock();
-		Boid boid = manager.CreateBoid(prefab, new Vector3(5, 1, 5));
+		Boid boid = manager.CreateBoid(manager.boidPrefab, new Vector3(5, 1, 5));
 		flock.AddBoid(boid);
 
 		Assert.Equal(new Vector3(5, 1, 5), boid.myGameObject.transform.position);
@@ -41,7 +36,7 @@ public class BoidTests
 		List<Boid> boids = new List<Boid>();
 		for (int i = 0; i < 3; i++)
 		{
-			boids.Add(manager.CreateBoid(prefab, Vector3.zero));
+			boids.Add(manager.CreateBoid(manager.boidPrefab, Vector3.zero));
 			flock.AddBoid(boids[i]);
 		}
 		flock.AddBoid(boids[1]);
@@ -59,14 +54,15 @@ public class BoidTests
 	public void ABoidWhoseObjectIsDestroyedLeavesTheManagerAndItsFlock()
 	{
 		BoidFlock flock = manager.CreateFlock();
-		Boid gone = manager.CreateBoid(prefab, Vector3.zero), kept = manager.CreateBoid(prefab, Vector3.zero);
+		Boid gone = manager.CreateBoid(manager.boidPrefab, Vector3.zero), kept = manager.CreateBoid(manager.boidPrefab, Vector3.zero);
 		flock.AddBoid(gone);
 		flock.AddBoid(kept);
 
 		Object.Destroy(gone.myGameObject);
-		EngineHost.Run(2);
+		Game.Run(2);
 
-		Assert.Equal(new[] { kept }, manager.boids);
+		Assert.DoesNotContain(gone, manager.boids);
+		Assert.Contains(kept, manager.boids);
 		Assert.Equal(new[] { kept }, flock.boids);
 	}
 
@@ -74,16 +70,16 @@ public class BoidTests
 	public void RemoveBoidKeepingTheRenderableKeepsTheCorpseButDropsItsBehaviour()
 	{
 		BoidFlock flock = manager.CreateFlock();
-		Boid boid = manager.CreateBoid(prefab, Vector3.zero);
+		Boid boid = manager.CreateBoid(manager.boidPrefab, Vector3.zero);
 		flock.AddBoid(boid);
 
 		manager.RemoveBoid(boid, true);
-		EngineHost.Run(2);
+		Game.Run(2);
 
 		Assert.True(boid == null);
 		Assert.True(boid.myRenderGameObject != null);
 		Assert.Null(boid.myRenderGameObject.GetComponent<BoidBehaviour>());
 		Assert.Empty(flock.boids);
-		Assert.Empty(manager.boids);
+		Assert.DoesNotContain(boid, manager.boids);
 	}
 }

@@ -30,6 +30,21 @@ namespace UnityEngine
 			return copy;
 		}
 
+		/// <summary>
+		/// Every game object or component of type T in the scene.
+		/// </summary>
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject g in EngineHost.objects)
+			{
+				if (!g.inScene) { continue; }
+				if (g is T) { found.Add((T)(Object)g); }
+				found.AddRange(g.GetComponents<T>());
+			}
+			return found.ToArray();
+		}
+
 		public static void Destroy(Object obj, float t = 0)
 		{
 			if (obj != null) { EngineHost.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
