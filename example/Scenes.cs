@@ -86,6 +86,7 @@ public static class Scenes
 
 		GameObject plane = Make("BiPlane", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
 		plane.transform.position = spawnPoint.position;
+		plane.GetComponent<Rigidbody>().mass = 100;
 		plane.GetComponent<Rigidbody>().useGravity = false;
 		plane.GetComponent<Rigidbody>().freezeRotation = true;
 		plane.GetComponent<SphereCollider>().radius = 2;

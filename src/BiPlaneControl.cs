@@ -221,6 +221,7 @@ public class BiPlaneControl : MonoBehaviour
 
 		rigidbody.freezeRotation = true;
 		rigidbody.drag = 0;
+		rigidbody.useGravity = false;
 		
         GetComponent<BiPlaneSounds>().ResetEngine();
 		

@@ -39,6 +39,12 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
+
+		public Texture GetTexture(string name)
+		{
+			Texture texture;
+			return textures.TryGetValue(name, out texture) ? texture : null;
+		}
 	}
 
 	public class Mesh : Object
@@ -112,11 +118,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (Component c in EngineHost.components)
-				{
-					if (c is Terrain && c.gameObject.inScene) { return (Terrain)c; }
-				}
-				return null;
+				List<Terrain> terrains = EngineHost.Live<Terrain>();
+				return terrains.Count > 0 ? terrains[0] : null;
 			}
 		}
 	}

@@ -92,7 +92,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public float x, y, z, w;
+		internal float x, y, z, w;
 
 		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
@@ -260,7 +260,8 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		internal float r, g, b;
+		public float a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
@@ -270,7 +271,8 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x, y, width, height;
+		internal float x, y;
+		public float width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
