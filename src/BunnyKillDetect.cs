@@ -89,9 +89,8 @@ public class BunnyKillDetect : MonoBehaviour {
 				r.freezeRotation = false;
 				r.drag = .4f;
 				r.angularDrag = .4f;
-				// The force origin is placed 10 units above the explosion, because subtracting
-				// Vector3.down adds height.
-				r.AddExplosionForce (2000f, collision.transform.position - Vector3.down * 10f, 20f);
+				// The force origin is placed 10 units below the explosion, so the bunny is thrown up.
+				r.AddExplosionForce (2000f, collision.transform.position + Vector3.down * 10f, 20f);
 			}
 			if(collision.gameObject.name == "bunnyKiller") {
 				// An explosion named "bunnyKiller" scores 3 per bunny, any other explosion 1.

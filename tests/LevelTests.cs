@@ -28,6 +28,18 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void TheTerrainDetailDistanceIsTheDesiredOneAndIsSetBackBeforeEachRender()
+	{
+		Game.Run(1);
+		terrainDetail detail = Game.Find<terrainDetail>();
+		Assert.Equal(detail.desiredTerrainDetail, Terrain.activeTerrain.detailObjectDistance);
+
+		Terrain.activeTerrain.detailObjectDistance = 80;
+		Game.Run(1);
+		Assert.Equal(detail.desiredTerrainDetail, Terrain.activeTerrain.detailObjectDistance);
+	}
+
+	[Fact]
 	public void TheEngineSoundStartsWithTheStartupClipThenLoopsTheEngineClip()
 	{
 		Game.Run(1);

@@ -75,7 +75,13 @@ public class PhysicsTests
 		float radius = explosion.GetComponent<SphereCollider>().radius;
 		Game.Run(10);
 		Assert.True(explosion.GetComponent<SphereCollider>().radius > radius);
-		Game.Run(15);
+		float top = 0;
+		for (int i = 0; i < 15; i++)
+		{
+			Game.Run(1);
+			top = Mathf.Max(top, victims.Max(v => v.myGameObject.transform.position.y));
+		}
+		Assert.True(top > 3);
 
 		int score = plane.bunnyKillScore, icons = BunnyDeathCount.instance.myDeathCounters.Count;
 		Assert.True(score >= 3);
