@@ -222,6 +222,7 @@ public class BiPlaneControl : MonoBehaviour
 		rigidbody.freezeRotation = true;
 		rigidbody.drag = 0;
 		rigidbody.useGravity = false;
+		rigidbody.velocity = Vector3.zero;
 		
         GetComponent<BiPlaneSounds>().ResetEngine();
 		

@@ -47,6 +47,7 @@ public class BoidFlock : ScriptableObject
             if(remove)
             {
                 boids.RemoveAt(i);
+                offsets.RemoveAt(i);
                 // Stepping back after RemoveAt keeps the element that slid into slot i from being
                 // skipped.
                 i--;
@@ -206,12 +207,13 @@ public class BoidFlock : ScriptableObject
     {
         Cleanup();
 
-        // Targets are only reassigned while the target is within 0.1 units of targetPrevious.
+        // Targets are reassigned once the target has moved more than 0.1 units from targetPrevious.
         float targetdistance = Vector3.Distance(target, targetPrevious);
-        if(Mathf.Abs(targetdistance) < 0.1)
+        if(Mathf.Abs(targetdistance) > 0.1)
         {
             Debug.Log("updating flock targets");
             UpdateFlockTargets();
+            targetPrevious = target;
         }
 
         UpdateFlockData();

@@ -47,7 +47,7 @@ public class BunnyBoidBehaviour : BoidBehaviour
 		// Bunnies that fall below y -5 are removed and skip the rest of the step.
 		if (myBoid.rigidbody.transform.position.y < -5){ BoidManager._this.RemoveBoid(myBoid, false); return; }
 		
-		myBoid.myGameObject.transform.localScale = Vector3.one * BoidManager._this.boidSizeMultiplier;
+		myBoid.myGameObject.transform.localScale = Vector3.one * scale * BoidManager._this.boidSizeMultiplier;
 
 		switch (state)
 		{

@@ -38,7 +38,9 @@ public class BunnyKillDetect : MonoBehaviour {
 		if(transform.position.y < -10) {
 
 			//kill bunny
-			MakeCorpse();
+			if(!isCorpse) {
+				MakeCorpse();
+			}
 			// The parent object is destroyed, taking the whole bunny with it.
 			Destroy(transform.parent.gameObject);
 		}
@@ -68,7 +70,7 @@ public class BunnyKillDetect : MonoBehaviour {
 	//Describes how bunnies react to getting hit by explosives
 	private void OnTriggerEnter(Collider collision) {
 		//Only reacts to explosives
-		if(collision.gameObject.layer == LayerMask.NameToLayer("Explosion")) {
+		if(collision.gameObject.layer == LayerMask.NameToLayer("Explosion") && !isCorpse) {
 
 			// add a random blood splat sprite just above goundlevel facing away from the explosion, position projected onto the ground via casting
 			int prefabInt = Random.Range(0, bloodSplatPrefabs.Length);

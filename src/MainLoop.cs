@@ -31,6 +31,7 @@ public class MainLoop : MonoBehaviour {
 				bh.Update();
 				if(bh.isDead) {
 					RemoveBunnyHorde(bh);
+					i--;
 				}
 			} else {
 				myBunnyHordes.RemoveAt(i);
@@ -220,8 +221,8 @@ public class MainLoop : MonoBehaviour {
 		{
 			if(flock != null)
 			{
-				// Integer division, so health is 1 only when no boid is lost and 0 otherwise.
-				health = flock.boids.Count / initialCount;
+				// The fraction of the horde's boids still alive.
+				health = (float)flock.boids.Count / initialCount;
 				isDead = flock.boids.Count > 0 ? false : true;
 
 				if(!isDead && targetPatch == null)

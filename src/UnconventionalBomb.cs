@@ -14,7 +14,7 @@ public class UnconventionalBomb : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        this.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * 7, Random.insideUnitSphere, ForceMode.Impulse);
+        this.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * 7, transform.position + Random.insideUnitSphere, ForceMode.Impulse);
 
         if (this.GetComponent<AudioSource>() == null)
         {

@@ -18,6 +18,7 @@ public class LevelTests
 		{
 			Assert.Equal(loop.nBunniesPerHorde, horde.flock.boids.Count);
 			Assert.Contains(horde.flock, horde.targetPatch.invadingFlocks);
+			Assert.Equal(horde.flock.target + horde.flock.offsets[1], horde.flock.boids[1].target);
 			Vector3 center = Vector3.zero;
 			foreach (Boid b in horde.flock.boids) { center += b.myGameObject.transform.position / horde.flock.boids.Count; }
 			Assert.InRange(Vector3.Distance(center, horde.targetPatch.transform.position), loop.spawnDistance - 30, loop.spawnDistance + 30);

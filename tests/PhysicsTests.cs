@@ -103,6 +103,21 @@ public class PhysicsTests
 	}
 
 	[Fact]
+	public void ACorpseHitByASecondBombIsNotCountedAgain()
+	{
+		Boid victim = horde.flock.boids[0];
+		for (int bomb = 0; bomb < 2; bomb++)
+		{
+			Game.Run((int)(plane.bombDelay / Time.deltaTime));
+			victim.myGameObject.transform.position = DropABomb().transform.position;
+			Game.Run(10);
+		}
+
+		Assert.Equal(1, plane.bunnyKillScore);
+		Assert.Equal(0, BunnyDeathCount.instance.myDeathCounters.Single().frameID);
+	}
+
+	[Fact]
 	public void ExplosionPhysicsForcePushesTheBodiesWithinReachAwayFromTheBlastEvenWithoutACrater()
 	{
 		plane.bombPrefabs[0].GetComponent<UnconventionalBomb>().crater = null;
