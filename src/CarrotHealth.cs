@@ -26,7 +26,7 @@ public class CarrotHealth : MonoBehaviour
     public CarrotSprite CreateCarrotSprite(CarrotPatch patch)
     {
         CarrotSprite temp = new CarrotSprite();
-        temp.mySprite = (GameObject)Instantiate(myIcon);
+        temp.mySprite = Instantiate(myIcon);
         temp.mySprite.transform.SetParent(this.transform);
         temp.mySprite.transform.localScale = Vector3.one;
         temp.myImage = temp.mySprite.GetComponent<Image>();

@@ -88,7 +88,7 @@ public class MainLoop : MonoBehaviour {
 		if(ret == null)
 		{
 			// Random.Range over ints excludes n, and Min keeps r within range.
-			int r = (int)Mathf.Round(Random.Range (0,n));
+			int r = Random.Range (0,n);
 			r = Mathf.Min(r,n-1);
 			ret = CarrotManager._this.myCarrotPatches[r];
 		}

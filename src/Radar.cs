@@ -56,7 +56,7 @@ public class Radar : MonoBehaviour
     {
         RadarBlip temp = new RadarBlip();
         myBlips.Add(temp);
-        temp.source = (GameObject)GameObject.Instantiate(prefab);
+        temp.source = GameObject.Instantiate(prefab);
         temp.source.transform.SetParent(this.transform);
         temp.source.transform.localScale = Vector3.one;
         temp.target = target;

@@ -210,7 +210,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 	}
