@@ -133,10 +133,10 @@ public class BiPlaneControl : MonoBehaviour
 
 			// Range is measured horizontally from the world origin; past maximumrange the plane is
 			// put back on that circle, keeping its height.
-			Vector3 _horizMovement = new Vector3(transform.position.x, 0, transform.position.z);
-			if ( _horizMovement.magnitude > maximumrange ){
-				_horizMovement = _horizMovement.normalized * maximumrange;
-				transform.position = new Vector3(_horizMovement.x, transform.position.y, _horizMovement.z);
+			Vector3 _horizPosition = new Vector3(transform.position.x, 0, transform.position.z);
+			if ( _horizPosition.magnitude > maximumrange ){
+				_horizPosition = _horizPosition.normalized * maximumrange;
+				transform.position = new Vector3(_horizPosition.x, transform.position.y, _horizPosition.z);
 			}
 			
 		}
@@ -152,12 +152,12 @@ public class BiPlaneControl : MonoBehaviour
 	{
 		if (isAlive)
 		{
-			Vector3 _one = new Vector3(transform.forward.x, 0, transform.forward.z);
+			Vector3 _horizForward = new Vector3(transform.forward.x, 0, transform.forward.z);
 			if (goForward)
 			{
 				// Equals cos² of the pitch angle, so it is never negative: level flight gives 1, a
 				// 60-degree climb or dive 0.25.
-				float _dot = Vector3.Dot(transform.forward, _one);
+				float _dot = Vector3.Dot(transform.forward, _horizForward);
 
 				transform.Translate(Vector3.forward * forwardSpeed);
 				float _f = 1f;
@@ -176,7 +176,7 @@ public class BiPlaneControl : MonoBehaviour
 
 			// Eases pitch and roll back toward level when easing is on, and always when a wingtip
 			// is near ground.
-			if (easePlane && easeAngles || !canPitchDown) { transform.rotation = Quaternion.LookRotation( Vector3.RotateTowards( transform.forward, _one, pitchEaseBackSpeed, 1 ), Vector3.RotateTowards( transform.up, Vector3.up, rollEaseBackSpeed, 1 ) ); }
+			if (easePlane && easeAngles || !canPitchDown) { transform.rotation = Quaternion.LookRotation( Vector3.RotateTowards( transform.forward, _horizForward, pitchEaseBackSpeed, 1 ), Vector3.RotateTowards( transform.up, Vector3.up, rollEaseBackSpeed, 1 ) ); }
 			easeAngles = true;
 			float _vAxis = Input.GetAxis("Vertical");
 			if ( Mathf.Abs(_vAxis) > 0.01f ){ 
