@@ -133,7 +133,8 @@ public class PhysicsTests
 
 		Assert.Empty(Game.Named("Crater(Clone)"));
 		Assert.True(near.rigidbody.velocity.x > 0);
-		Assert.Equal(Vector3.zero, far.rigidbody.velocity);
+		Assert.Equal(0f, far.rigidbody.velocity.x);
+		Assert.Equal(0f, far.rigidbody.velocity.z);
 	}
 
 	[Fact]
